@@ -105,8 +105,8 @@ namespace SecurityAlarm
         public static async Task<ConnectedSystem> Get(int sid)
         {
             var dbHelper = new DBHelper();
-            // FirstAsync throws when no row matches rather than returning null.
-            return await dbHelper.GetConnection().Table<ConnectedSystem>().Where(r => r.id == sid).FirstAsync();
+            // null when no row matches.
+            return await dbHelper.GetConnection().Table<ConnectedSystem>().Where(r => r.id == sid).FirstOrDefaultAsync();
         }
 
         public static async Task<ConnectedSystem> GetFirstDeactivated(int sid)

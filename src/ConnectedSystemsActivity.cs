@@ -81,7 +81,7 @@ namespace SecurityAlarm
                             {
                                 noti.Notify(ToastNotificationType.Error
                                     , LangHelper.getLang(PConst.lng_error)
-                                    , LangHelper.getLang(PConst.lng_minimumconnectedsystem)
+                                    , LangHelper.getLang(PConst.lng_reachMaxConnectedSystem)
                                     , PConst.NotifTime, this);
                             });
 

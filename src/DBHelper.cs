@@ -49,7 +49,7 @@ namespace SecurityAlarm
 
         private async Task CreateTables()
         {
-            await connection.CreateTablesAsync(new Type[] { typeof(Config), typeof(ConnectedSystem), typeof(RegisteredNum), typeof(SmsText), typeof(SMSQueue), typeof(SystemMeta) });
+            await connection.CreateTablesAsync(types: new Type[] { typeof(Config), typeof(ConnectedSystem), typeof(RegisteredNum), typeof(SmsText), typeof(SMSQueue), typeof(SystemMeta) });
         }
 
         /// <summary>

@@ -144,7 +144,8 @@ namespace SecurityAlarm
                     Match m = rExp.Match(msg);
                     if (m.Success)
                     {
-                        string res = m.Groups[2].Value;
+                        // The credit is group 2 of the MCI pattern and group 3 of the others.
+                        string res = m.Groups[cs.IsMci() ? 2 : 3].Value;
                         var sysmeta = new SystemMeta();
                         await sysmeta.UpdateSystemMeta(cs.id, PConst.Balance, res);
                         string tilte = LangHelper.getLang(PConst.lng_notif_tl_recharge);

@@ -11,6 +11,7 @@ using Android.Widget;
 
 namespace SecurityAlarm
 {
+	[Application]
 	public class App : Application
 	{
 

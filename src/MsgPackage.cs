@@ -20,7 +20,8 @@ namespace SecurityAlarm
         }
 
         /// <summary>
-        /// The context must be an Activity for showBar, because it is cast to Activity there.
+        /// When the context is an Activity, showBar binds the toast plugin to it; otherwise the toast
+        /// shows over the activity the plugin was bound to last.
         /// </summary>
         public MsgPackage(Context context, String title, String dsc, String ticker)
         {
@@ -48,11 +49,10 @@ namespace SecurityAlarm
         //show small bar
         public async Task showBar()
         {
-            //Get main(first) page
-            Activity activity = (Activity)context;
-            // The toast plugin is initialised with this activity on every call before a notifier
-            // is created.
-            ToastNotificatorImplementation.Init(activity);
+            // The toast plugin is initialised with an activity context on every call before a
+            // notifier is created; a service's context leaves it as it was.
+            if (context is Activity activity)
+                ToastNotificatorImplementation.Init(activity);
             var notificator = new ToastNotificatorImplementation();
             await notificator.Notify(ToastNotificationType.Info,
                                      title, dsc, PConst.NotifTime);

@@ -31,10 +31,10 @@ namespace SecurityAlarm
             // created in toggleLanguage can show a toast.
             ToastNotificatorImplementation.Init(this);
             btn_fa.Click += async (a, c) => {
-                await toggleLanguage(PConst.En);
+                await toggleLanguage(PConst.Fa);
             };
             btn_en.Click += async (a, c) => {
-                await toggleLanguage(PConst.Fa);
+                await toggleLanguage(PConst.En);
             };
         }
         /// <summary>
