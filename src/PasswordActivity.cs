@@ -29,6 +29,7 @@ namespace SecurityAlarm
         {
             base.OnCreate(savedInstanceState);
             SetContentView(Resource.Layout.Password);
+            ActionBar.SetDisplayHomeAsUpEnabled(true);
             Title = LangHelper.getLang(PConst.lng_passwordTitle);
             SessionManager sm = new SessionManager();
             secPass = FindViewById<Button>(Resource.Id.ppasson);
