@@ -262,6 +262,13 @@ namespace SecurityAlarm.Tests
             Assert.Equal(home.id, new SessionManager().GetCurrentSID());
             Assert.Equal("The unit was deleted.", LastToast.Text);
             Assert.Equal(1, Phone.Find<ListView>("connectedsystemsListView").Adapter.Count);
+
+            await new DBHelper().GetConnection().InsertAllAsync(Enumerable.Range(2, 18).Select(n => new ConnectedSystem("Unit " + n, "0912000000" + n % 10, "1234")));
+            Phone.Up();
+            Phone.Tap("ConSysBtn");
+            Phone.Menu("toolbarsettingsAdd");
+            Assert.True(Phone.WaitFor(() => LastToast.Text == "You have reached the maximum number of units.", TimeSpan.FromSeconds(10)));
+            Assert.Equal(typeof(ConnectedSystemsActivity), Screen);
         }
 
         [Fact]
