@@ -30,11 +30,17 @@ namespace SecurityAlarm.Tests
         protected Device SetUp(string tel = Tel)
         {
             Launch();
+            Register(tel);
+            Phone.Tap("skip");
+            return Phone;
+        }
+
+        /// <summary>From the first language choice: English, then unit Home with code 1234; ends on the password setup.</summary>
+        protected void Register(string tel = Tel)
+        {
             Phone.Tap("setup_select_en");
             Fill(("txtFirstsetupName", "Home"), ("txtFirstsetupTelephone", tel), ("txtFirstsetupCode", "1234"));
             Phone.Tap("btnConFirstSetUp");
-            Phone.Tap("skip");
-            return Phone;
         }
 
         protected void Fill(params (string Id, string Text)[] fields)

@@ -20,9 +20,7 @@ namespace SecurityAlarm.Tests
             Assert.Contains(typeof(IncomingMsgService), Phone.Services);
             Assert.Equal(PConst.En, new SessionManager().getLang());
 
-            Phone.Tap("setup_select_en");
-            Fill(("txtFirstsetupName", "Home"), ("txtFirstsetupTelephone", Tel), ("txtFirstsetupCode", "1234"));
-            Phone.Tap("btnConFirstSetUp");
+            Register();
             Phone.Tap("skip");
             Phone.Stop();
             Launch();
@@ -74,9 +72,7 @@ namespace SecurityAlarm.Tests
         public void Password_at_first_run_is_set_or_skipped_and_back_does_nothing()
         {
             Launch();
-            Phone.Tap("setup_select_en");
-            Fill(("txtFirstsetupName", "Home"), ("txtFirstsetupTelephone", Tel), ("txtFirstsetupCode", "1234"));
-            Phone.Tap("btnConFirstSetUp");
+            Register();
             Phone.Back();
             Assert.Equal(typeof(setUpPasswordActivity), Screen);
             Fill(("txtoldpas", "abc"), ("txtnewpas2", "abc"));
@@ -89,6 +85,9 @@ namespace SecurityAlarm.Tests
             Phone.Tap("ppassave");
             Assert.Equal("abcd", new SessionManager().getPassword());
             Assert.Equal(typeof(Authorization), Screen);
+            Phone.Type("authLayoutPass", "abcd");
+            Phone.Tap("authLayoutDoAuth");
+            Assert.Equal(typeof(HomeActivity), Screen);
 
             Phone.Stop();
             Data += "-skipped";
@@ -213,7 +212,7 @@ namespace SecurityAlarm.Tests
         }
 
         [Fact]
-        public void Sim_charge_asks_the_balance_recharges_and_shows_the_last_balance()
+        public async Task Sim_charge_asks_the_balance_recharges_and_shows_the_last_balance()
         {
             SetUp();
             Open("settingBtn", "Charge");
@@ -230,6 +229,13 @@ namespace SecurityAlarm.Tests
             Phone.Back();
             Phone.Tap("Charge");
             Assert.Equal("52000 Rial", Text("ChargeLastCharge"));
+
+            await new ConnectedSystem("Office", "09351112233", "4321").Save();
+            Phone.Back();
+            Phone.Tap("Charge");
+            Phone.Select("ChargeConnectedSystems", 1);
+            Assert.Equal("No balance received yet", Text("ChargeLastCharge"));
+            Assert.Equal((await Units())[1].id, new SessionManager().GetCurrentSID());
         }
 
         [Fact]
