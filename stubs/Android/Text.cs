@@ -19,7 +19,7 @@ namespace Android.Text
     }
 
     [Flags]
-    public enum InputTypes { ClassText = 1, ClassNumber = 2 }
+    public enum InputTypes { ClassNumber = 2 }
 
     public class TextChangedEventArgs : EventArgs
     {
