@@ -243,7 +243,7 @@ namespace SecurityAlarm.Tests
         {
             SetUp();
             Open("settingBtn", "ConSysBtn");
-            Assert.Empty(Phone.Screen().Where(v => v.Id == "connectedsystemsListView[0].deleteItemBtn"));
+            Assert.DoesNotContain(Phone.Screen(), v => v.Id == "connectedsystemsListView[0].deleteItemBtn");
             await new ConnectedSystem("Office", "09351112233", "4321").Save();
             Phone.Menu("toolbarsettingsAdd");
             Assert.Equal(typeof(ConnectSystem), Screen);
