@@ -53,7 +53,7 @@ namespace SecurityAlarm.Tests
             Fill(("txtFirstsetupTelephone", Tel), ("txtFirstsetupCode", "123"));
             Phone.Tap("btnConFirstSetUp");
             Assert.Equal("The unit code must be 4 digits.", Error("txtFirstsetupCode"));
-            Fill(("txtFirstsetupCode", "12345"));
+            Fill(("txtFirstsetupCode", "12a345"));
             Assert.Equal("1234", Text("txtFirstsetupCode"));
             Phone.Tap("btnConFirstSetUp");
 
@@ -406,6 +406,7 @@ namespace SecurityAlarm.Tests
 
             Phone.ReceiveSms(Tel, "OK>> " + new string('a', 62));
             Assert.Equal(new string('a', 62), (await SmsText.getAll()).Single(t => t.name == "AB").text);
+            Assert.Equal("Home: message text updated", Phone.Notifications.Last().Ticker);
             Assert.Equal("AN1234line cut", Phone.Outbox.Last().Text);
         }
 
@@ -486,6 +487,7 @@ namespace SecurityAlarm.Tests
             Phone.Tap("aboutusBtn");
             Assert.Equal("About us", Phone.Title);
             Assert.StartsWith("This app is an SMS remote control", Text("aboutLBL"));
+            Assert.Equal(("www.vendor.example", "info@vendor.example"), (Text("websiteLBL"), Text("emailLBL")));
             Phone.Tap("websiteLBL");
             Phone.Tap("emailLBL");
             Assert.Equal(("android.intent.action.VIEW", "http://www.vendor.example"), (Phone.Opened[0].Action, Phone.Opened[0].Data.ToString()));

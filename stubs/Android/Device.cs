@@ -129,7 +129,7 @@ namespace Android.Host
 
         public void Tap(string id) => Act(() => Click(Find<View>(id), id));
 
-        public void Type(string id, string text) => Act(() => Usable(Find<EditText>(id), id).Text = text);
+        public void Type(string id, string text) => Act(() => Usable(Find<EditText>(id), id).Type(text));
 
         /// <summary>The keyboard's action key in a field.</summary>
         public void Submit(string id) => Act(() => Usable(Find<EditText>(id), id).PerformEditorAction());

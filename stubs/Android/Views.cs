@@ -8,6 +8,7 @@ using Android.Content;
 using Android.Content.Res;
 using Android.Graphics;
 using Android.Host;
+using Android.Widget;
 
 namespace Android.Views
 {
@@ -107,7 +108,7 @@ namespace Android.Views
             return root;
         }
 
-        /// <summary>Each element becomes the view class of its name, with its id and its children.</summary>
+        /// <summary>Each element becomes the view class of its name, with its id, its text and its children.</summary>
         static View Build(XElement element)
         {
             var name = element.Name.LocalName;
@@ -115,6 +116,8 @@ namespace Android.Views
                 ?? throw new InvalidOperationException("Binary XML: error inflating class " + name);
             var view = (View)Activator.CreateInstance(type);
             view.Id = IdOf(element);
+            if (view is TextView textView && element.Attribute(AndroidNs + "text") is XAttribute text)
+                textView.Text = text.Value;
             foreach (var child in element.Elements())
                 ((ViewGroup)view).AddView(Build(child));
             return view;

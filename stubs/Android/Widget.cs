@@ -45,6 +45,15 @@ namespace Android.Widget
 
         public void SetFilters(IInputFilter[] filters) => this.filters = filters;
 
+        /// <summary>The keyboard: a number field takes digits only, and a change of the text clears the error.</summary>
+        internal void Type(string typed)
+        {
+            var before = text;
+            Text = InputType.HasFlag(InputTypes.ClassNumber) ? new string(typed.Where(char.IsAsciiDigit).ToArray()) : typed;
+            if (text != before)
+                Error = null;
+        }
+
         internal void PerformEditorAction() => EditorAction?.Invoke(this, new EditorActionEventArgs());
 
         public class EditorActionEventArgs : EventArgs
