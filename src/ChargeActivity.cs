@@ -94,9 +94,14 @@ namespace SecurityAlarm
                 // replacing it with position 0.
                 if(FirstTime)
                 {
-                    // If the stored id is not in the list, FindIndex gives -1 and that value goes
-                    // straight to SetSelection.
+                    // If the stored id is not in the list, the first system, which the spinner
+                    // shows, becomes current.
                     int pos=Systems.FindIndex(r => r.id==sm.GetCurrentSID());
+                    if(pos<0)
+                    {
+                        pos=0;
+                        sm.setCurrentSystem(Systems[0]);
+                    }
                     ConnectedSystems.SetSelection(pos);
 
                     this.FirstTime=false;

@@ -60,17 +60,25 @@ namespace SecurityAlarm
             btnDelete.Focusable = false;
             btnDelete.FocusableInTouchMode = false;
             btnDelete.Clickable = true;
-            // Handlers are added on every GetView call, so a reused row view stacks handlers and
-            // may raise the event more than once.
-            btnDelete.Click += (sender, e) => {
+            // Handlers are added only to a new row view; a reused one keeps its handlers, which
+            // take the row's position from the view's tag.
+            view.Tag = position;
+            if (convertView == null)
+            {
+                btnDelete.Click += (sender, e) => {
 
-                // Throws if no subscriber is attached.
-                RowDeleteDelegate(this, position);
-            };
-            btnActive.Click += (sender, e) => {
+                    // Throws if no subscriber is attached.
+                    RowDeleteDelegate(this, (int)view.Tag);
+                };
+                btnActive.Click += (sender, e) => {
 
-                RowActiveDelegate(this, position);
-            };
+                    RowActiveDelegate(this, (int)view.Tag);
+                };
+            }
+            // A reused row view may have shown the current unit.
+            btnActive.Visibility = ViewStates.Visible;
+            btnActive.Enabled = true;
+            view.SetBackgroundColor(Color.Transparent);
             // Removal is hidden when only one unit remains, so the list never empties from here.
             if (this.list.Length==1)
             {

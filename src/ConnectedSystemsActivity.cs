@@ -69,7 +69,7 @@ namespace SecurityAlarm
                         //Check if number of allowed connected systems is not exceeeded
 
                         //Since we know the user is not going to reload this data, we can assume its not changed
-                        if (lv.Adapter.Count + 1 == PConst.maxConnectedSystem)
+                        if (lv.Adapter.Count >= PConst.maxConnectedSystem)
                         {
                             // The toast plugin needs this activity before a notifier can be
                             // created.

@@ -59,8 +59,9 @@ namespace SecurityAlarm
             // show the notification bar
             this.StartForeground(64, nb.Build());
 
-            //Start service
-            bg.RunWorkerAsync();
+            //Start service; a later start request finds the polling loop running
+            if (!bg.IsBusy)
+                bg.RunWorkerAsync();
 
             // Sticky asks the system to restart the service after it is killed, which runs
             // OnStartCommand again.
@@ -72,6 +73,8 @@ namespace SecurityAlarm
             // The receiver registered in OnCreate must be unregistered here, or the service leaks
             // it.
             UnregisterReceiver(ins);
+            // Ends the polling loop; the next start of the service makes a new worker.
+            bg.CancelAsync();
 
             base.OnDestroy();
         }
@@ -90,23 +93,23 @@ namespace SecurityAlarm
         {
             // This replaces the worker created at the field, so the DoWork handler is attached to
             // the instance OnStartCommand runs.
-            bg = new BackgroundWorker();
+            bg = new BackgroundWorker { WorkerSupportsCancellation = true };
 
-            bg.DoWork += async (s, e) =>
+            bg.DoWork += (s, e) =>
             {
-                while (true)
+                while (!bg.CancellationPending)
                 {
-                    // Polls every two seconds; the loop never ends, so the worker stays busy for
-                    // the service's lifetime.
+                    // Polls every two seconds until the service is destroyed, so the worker stays
+                    // busy for the service's lifetime.
                     Thread.Sleep(2000);
-                    SMSQueue smsQ = await new SMSQueue().last();
+                    SMSQueue smsQ = new SMSQueue().last().Result;
                     // A message is due once it has waited longer than PConst.MsgTimeOut seconds,
                     // e.g. created at 10:00:00 with a 30 second timeout it fires after 10:00:30.
                     if (smsQ != null && smsQ.create_at.AddSeconds(PConst.MsgTimeOut) < DateTime.Now)
                     {
                         // The entry is deleted before SendService starts, so the next poll does
                         // not start it again for the same entry.
-                        await smsQ.delete();
+                        smsQ.delete().Wait();
 
                         var myIntent = new Intent(Android.App.Application.Context, typeof(SendService));
                         Android.App.Application.Context.StartService(myIntent);

@@ -25,12 +25,15 @@ namespace SecurityAlarm
                 if (intent.Extras != null)
                 {
                     var msgs = (Java.Lang.Object[])intent.Extras.Get("pdus");
+                    // The parts of a long message come together and are handled as one text.
+                    string messageContent = "";
                     for (int i = 0; i < msgs.Length; i++)
                     {
                         var format = intent.GetStringExtra("format");
                         var msg = SmsMessage.CreateFromPdu((byte[])msgs[i], format);
                         var phoneNumber = msg.DisplayOriginatingAddress;
-                        string messageContent = msg.DisplayMessageBody;
+                        messageContent += msg.DisplayMessageBody;
+                        if (i < msgs.Length - 1) continue;
                         ConnectedSystem cs = await isBelongsToConnectSystems(phoneNumber);
                         if (cs == null) return;
                         MsgPackage msgPackage = await processMsg(cs, messageContent);
@@ -39,7 +42,7 @@ namespace SecurityAlarm
                             int temp = new Random().Next(0, 10000);
                             NotificationManager notificationManager = context.GetSystemService(Context.NotificationService) as NotificationManager;
                             notificationManager.Notify(cs.name + temp, cs.id, msgPackage.getNotification());
-                            //if app twas not killed reciver calls
+                            //if a screen of the app is shown
                             if (amIOnline())
                             {
                                 await msgPackage.showBar();
@@ -347,7 +350,7 @@ namespace SecurityAlarm
             var pids = myProcess.RunningAppProcesses;
             for (int i = 0; i < pids.Count; i++)
             {
-                if (pids[i].ProcessName.Equals(context.PackageName))
+                if (pids[i].ProcessName.Equals(context.PackageName) && pids[i].Importance == Importance.Foreground)
                 {
                     return true;
                 }

@@ -97,9 +97,9 @@ namespace SecurityAlarm
             {
                 Validator v = new Validator();
 
-                // The length check runs on the untrimmed text, but the stored value is trimmed, so
-                // surrounding spaces count toward the 4 to 8 limit yet are not saved.
-                if (!v.isBetween(passTxt.Text, 4, 8))
+                // The length check runs on the trimmed text that is stored, so surrounding spaces
+                // neither count toward the 4 to 8 limit nor are saved.
+                if (!v.isBetween(passTxt.Text.Trim(), 4, 8))
                 {
                     passTxt.SetError(LangHelper.getLang(PConst.lng_paslimit), null);
                     passTxt.RequestFocus();

@@ -15,12 +15,14 @@ namespace SecurityAlarm
         public SendService() : base("SendService") {
             this.queue = new SMSQueue();
         }
-        protected async override void OnHandleIntent(Intent intent)
+        protected override void OnHandleIntent(Intent intent)
         {
-            var q = await queue.last();
+            // The service's worker thread waits for the row to be read and sent, so starts are
+            // handled one after the other.
+            var q = queue.last().Result;
             // Only an unflagged row is sent; null means the queue is empty.
             if (q != null && !q.flag) {
-                await q.send();
+                q.send().Wait();
             }
         }
     }

@@ -55,8 +55,8 @@ namespace SecurityAlarm
             {
                 Validator v = new Validator();
                 // Same 4 to 8 length and confirmation rules as the settings screen, with the same
-                // check on untrimmed text before trimming.
-                if (!v.isBetween(passTxt.Text, 4, 8))
+                // length check on the trimmed text that is stored.
+                if (!v.isBetween(passTxt.Text.Trim(), 4, 8))
                 {
                     passTxt.SetError(LangHelper.getLang(PConst.lng_paslimit), null);
                     passTxt.RequestFocus();

@@ -21,7 +21,7 @@ namespace SecurityAlarm.Tests
         protected Device Phone;
         protected string Data = Path.Combine(Path.GetTempPath(), "securityalarm-tests", Guid.NewGuid().ToString("N"));
 
-        // Each launch of the listener service leaves its polling loop on a pool thread.
+        // The listener service polls on a pool thread, which outlives the device of its test.
         static AppTest() => ThreadPool.SetMinThreads(100, 100);
 
         protected Device Launch() => Phone = Device.Boot(Assembly.Load("SecurityAlarm"), Data);

@@ -236,6 +236,11 @@ namespace SecurityAlarm.Tests
             Phone.Select("ChargeConnectedSystems", 1);
             Assert.Equal("No balance received yet", Text("ChargeLastCharge"));
             Assert.Equal((await Units())[1].id, new SessionManager().GetCurrentSID());
+
+            new SessionManager().setCurrentSystem(new ConnectedSystem { id = 99 });
+            Phone.Back();
+            Phone.Tap("Charge");
+            Assert.Equal((await Units())[0].id, new SessionManager().GetCurrentSID());
         }
 
         [Fact]
@@ -272,6 +277,10 @@ namespace SecurityAlarm.Tests
             await new DBHelper().GetConnection().InsertAllAsync(Enumerable.Range(2, 18).Select(n => new ConnectedSystem("Unit " + n, "0912000000" + n % 10, "1234")));
             Phone.Up();
             Phone.Tap("ConSysBtn");
+            Phone.Menu("toolbarsettingsAdd");
+            Assert.Equal(typeof(ConnectSystem), Screen);
+            Fill(("nameAlarmTxt", "Unit 20"), ("telAlarmTxt", "09351112233"), ("pinAlarmTxt", "4321"));
+            Phone.Tap("regestButton");
             Phone.Menu("toolbarsettingsAdd");
             Assert.True(Phone.WaitFor(() => LastToast.Text == "You have reached the maximum number of units.", TimeSpan.FromSeconds(10)));
             Assert.Equal(typeof(ConnectedSystemsActivity), Screen);

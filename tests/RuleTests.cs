@@ -41,6 +41,7 @@ namespace SecurityAlarm.Tests
         [InlineData("09123456789", "#12345555", "Results recharge:\n+CUSD: 0,\"Recharge successful", "The SIM card of unit Home was recharged: 0 Rial")]
         [InlineData("09351234567", "#12345555", "Results recharge:\n+CUSD: 0,\"Sharj anjam shod! Etebar: 25000 Rial", "The SIM card of unit Home was recharged: 25000 Rial")]
         [InlineData("09201234567", "#12345555", "Results recharge:\n+CUSD: 1, \"You recharged 20000 Rials successfully", "The SIM card of unit Home was recharged: 20000 Rial")]
+        [InlineData("09201234567", "#12345555", "Results recharge:\n+CUSD: 1, \"You recharged 200000 Rials successfully. با تشکر", "The SIM card of unit Home was recharged: 200000 Rial")]
         [InlineData("09123456789", "AC1234Out on", "OK>> Out on", "Unit Home saved the new message text: Out on")]
         [InlineData("09123456789", "AC1234Out on", "!!ERORR!!", "The unit could not change the message text.")]
         [InlineData("09123456789", "B1234", "OUT 1: OFF, OUT 2: ON,OUT 3: ON,OUT 4: OFF", "Unit Home outputs: 1 Off, 2 On, 3 On, 4 Off")]

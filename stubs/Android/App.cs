@@ -3,6 +3,9 @@
 // declare them; the device drives their lifecycle on its main thread.
 using System;
 using System.Collections.Generic;
+using System.Runtime.ExceptionServices;
+using System.Threading;
+using System.Threading.Tasks;
 using Android.Content;
 using Android.Graphics;
 using Android.Host;
@@ -101,9 +104,14 @@ namespace Android.App
         public void StartForeground(int id, Notification notification) => Device.Current.Notify(null, id, notification);
     }
 
-    /// <summary>Handles each start in OnHandleIntent, then stops itself.</summary>
+    /// <summary>Handles each start in OnHandleIntent on its own worker thread, one start after the
+    /// other, and stops itself after the last start it was given. The main thread counts the work
+    /// as its own while it runs.</summary>
     public abstract class IntentService : Service
     {
+        Task worker = Task.CompletedTask;
+        int lastStart;
+
         protected IntentService(string name) { }
 
         protected abstract void OnHandleIntent(Intent intent);
@@ -112,8 +120,20 @@ namespace Android.App
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
-            OnHandleIntent(intent);
-            Device.Current.StopService(GetType());
+            lastStart = startId;
+            var main = SynchronizationContext.Current;
+            main.OperationStarted();
+            worker = worker.ContinueWith(_ =>
+            {
+                try { OnHandleIntent(intent); }
+                catch (Exception e) { Device.Current.Post(() => ExceptionDispatchInfo.Throw(e)); }
+                Device.Current.Post(() =>
+                {
+                    if (startId == lastStart)
+                        Device.Current.StopService(GetType());
+                });
+                main.OperationCompleted();
+            }, TaskScheduler.Default);
             return StartCommandResult.NotSticky;
         }
     }
@@ -163,15 +183,21 @@ namespace Android.App
 
     public class ActivityManager : Java.Lang.Object
     {
-        /// <summary>The app's own process, while the app runs.</summary>
+        /// <summary>The app's own process, while the app runs: in the foreground while it shows a
+        /// screen, else kept by its foreground service.</summary>
         public IList<RunningAppProcessInfo> RunningAppProcesses =>
-            new List<RunningAppProcessInfo> { new RunningAppProcessInfo { ProcessName = Device.Current.PackageName } };
+            new List<RunningAppProcessInfo> { new RunningAppProcessInfo { ProcessName = Device.Current.PackageName,
+                Importance = Device.Current.Top == null ? Importance.ForegroundService : Importance.Foreground } };
 
         public class RunningAppProcessInfo : Java.Lang.Object
         {
             public string ProcessName { get; internal set; }
+
+            public Importance Importance { get; internal set; }
         }
     }
+
+    public enum Importance { Foreground = 100, ForegroundService = 125 }
 
     [AttributeUsage(AttributeTargets.Class)]
     public class ApplicationAttribute : Attribute { }

@@ -187,13 +187,19 @@ namespace Android.Host
 
         /// <summary>An SMS arrives: SMS_RECEIVED goes to the receivers registered for it, with the
         /// context that registered each. IncomingSms's manifest entry is not exported, so the system
-        /// broadcast does not reach it that way.</summary>
+        /// broadcast does not reach it that way. A long message comes in parts, one PDU each, as
+        /// the network splits it: 153 characters a part for plain (ASCII) text over 160, else 67
+        /// over 70.</summary>
         public void ReceiveSms(string from, string body) => Act(() =>
         {
             if (!permissions.Contains("android.permission.RECEIVE_SMS"))
                 return;
+            bool plain = body.All(c => c < 128);
+            int part = plain ? (body.Length > 160 ? 153 : 160) : (body.Length > 70 ? 67 : 70);
+            var pdus = body.Chunk(part).Select(chars => new string(chars)).DefaultIfEmpty("")
+                .Select(text => new Java.Lang.Object(SmsMessage.Pdu(from, text))).ToArray();
             var intent = new Intent(SmsReceived)
-                .PutExtra("pdus", (object)new Java.Lang.Object(new[] { new Java.Lang.Object(SmsMessage.Pdu(from, body)) }))
+                .PutExtra("pdus", (object)new Java.Lang.Object(pdus))
                 .PutExtra("format", (object)"3gpp");
             foreach (var r in receivers.Where(r => r.Filter.Actions.Contains(SmsReceived)).ToList())
                 r.Receiver.OnReceive(r.Context, intent);

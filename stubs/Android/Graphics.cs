@@ -9,9 +9,11 @@ namespace Android.Graphics
 {
     public struct Color
     {
-        public int R, G, B;
+        public int A, R, G, B;
 
-        public static Color Rgb(int red, int green, int blue) => new Color { R = red, G = green, B = blue };
+        public static Color Transparent => default;
+
+        public static Color Rgb(int red, int green, int blue) => new Color { A = 255, R = red, G = green, B = blue };
     }
 
     public class Bitmap : Java.Lang.Object

@@ -20,6 +20,10 @@ namespace Java.Lang
 
         public static implicit operator Object(string value) => new Object(value);
 
+        public static implicit operator Object(int value) => new Object(value);
+
+        public static explicit operator int(Object value) => (int)value.Value;
+
         public static explicit operator byte[](Object value) => (byte[])value.Value;
 
         public static explicit operator Object[](Object value) => (Object[])value.Value;

@@ -30,6 +30,8 @@ namespace Android.Views
 
         public Color? BackgroundColor { get; private set; }
 
+        public Java.Lang.Object Tag { get; set; }
+
         public event EventHandler Click;
 
         public void SetBackgroundColor(Color color) => BackgroundColor = color;
