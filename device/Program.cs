@@ -19,7 +19,7 @@ const string Help = @"commands:
   back | up | menu ID    the back key, the up arrow, an item of the screen's menu
   tab TAG                switch to a tab
   ok [TEXT] | cancel     answer the open dialog (TEXT for a prompt)
-  sms FROM TEXT          the phone receives an SMS from FROM
+  sms FROM TEXT          the phone receives an SMS from FROM (a long one in parts, as the network splits it)
   start ACTIVITY         open one of the app's screens by its class name
   (empty line)           show the screen again
   help | quit";
