@@ -17,22 +17,22 @@ namespace SecurityAlarm
 		{
 			base.OnCreate(savedInstanceState);
 
-			SetContentView(2130968633);
+			SetContentView(Resource.Layout.RegisterNumbers);
 			ActionBar.SetDisplayHomeAsUpEnabled(true);
 			Title = LangHelper.getLang(PConst.lng_registerNumber);
-			TextView tvActiveSystem = FindViewById<TextView>(2131362001);
-			var ConnectedSystems = FindViewById<Spinner>(2131361903);
+			TextView tvActiveSystem = FindViewById<TextView>(Resource.Id.registerNumbersActiveSystem);
+			var ConnectedSystems = FindViewById<Spinner>(Resource.Id.registerNumbersSystems);
 			var sm = new SessionManager();
 			var sys = await ConnectedSystem.Get(sm.GetCurrentSID());
 			tvActiveSystem.Text = LangHelper.getLang(PConst.lng_activeCS);
 			//Tab Gsm Number
-			CreateTab(typeof(GsmNumberActivity), "gsmnumbers", LangHelper.getLang(PConst.lng_gsmnumber), 2130837634);
+			CreateTab(typeof(GsmNumberActivity), "gsmnumbers", LangHelper.getLang(PConst.lng_gsmnumber), Resource.Drawable.tabgsm);
 
 			//Tab Line Number
-			CreateTab(typeof(LineNumberActivity), "linenumbers", LangHelper.getLang(PConst.lng_linenumber), 2130837567);
+			CreateTab(typeof(LineNumberActivity), "linenumbers", LangHelper.getLang(PConst.lng_linenumber), Resource.Drawable.tabline);
 
 			//Tab Sms Number
-			CreateTab(typeof(SmsNumberActivity), "smsnumbers", LangHelper.getLang(PConst.lng_smsnumber), 2130837635);
+			CreateTab(typeof(SmsNumberActivity), "smsnumbers", LangHelper.getLang(PConst.lng_smsnumber), Resource.Drawable.tabsms);
 
 			//Set Connected Systems
 			Systems = await ConnectedSystem.StaticGetAll();

@@ -614,13 +614,13 @@ namespace SecurityAlarm
         }
 
         /// <summary>
-        /// Menu item 16908332 closes the screen. Returning true marks the item as handled, so base
+        /// The Home (up) item closes the screen. Returning true marks the item as handled, so base
         /// handling runs only for other items.
         /// </summary>
         public override bool OnMenuItemSelected(int featureId, IMenuItem item)
         {
             int id = item.ItemId;
-            if (id == 16908332)
+            if (id == Android.Resource.Id.Home)
             {
                 Finish();
                 return true;
