@@ -64,8 +64,8 @@ namespace SecurityAlarm
             // empty entry never matches even when no password is set.
             if (pass.Text.Trim().Equals(string.Empty))
             {
-                var tnCP = new ToastNotificatorImplementation();
-                await tnCP.Notify(ToastNotificationType.Error, LangHelper.getLang(PConst.lng_error), LangHelper.getLang(PConst.lng_authFailedEmpty), PConst.NotifTime, null, true);
+                var notificator = new ToastNotificatorImplementation();
+                await notificator.Notify(ToastNotificationType.Error, LangHelper.getLang(PConst.lng_error), LangHelper.getLang(PConst.lng_authFailedEmpty), PConst.NotifTime, null, true);
                 pass.RequestFocus();
                 return;
             }
@@ -84,8 +84,8 @@ namespace SecurityAlarm
             }
             else
             {
-                var tnWP = new ToastNotificatorImplementation();
-                await tnWP.Notify(ToastNotificationType.Error, LangHelper.getLang(PConst.lng_error), LangHelper.getLang(PConst.lng_authFailedWrong), PConst.NotifTime, null, true);
+                var notificator = new ToastNotificatorImplementation();
+                await notificator.Notify(ToastNotificationType.Error, LangHelper.getLang(PConst.lng_error), LangHelper.getLang(PConst.lng_authFailedWrong), PConst.NotifTime, null, true);
                 pass.RequestFocus();
                 return;
             }

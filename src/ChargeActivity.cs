@@ -40,15 +40,15 @@ namespace SecurityAlarm
             var ChargeB = FindViewById<ImageButton>(Resource.Id.ChargeChargeB);
 
             var ConnectedSystems = FindViewById<Spinner>(Resource.Id.ChargeConnectedSystems);
-            var Lbl1 = FindViewById<TextView>(Resource.Id.ChargeConnectedSystemsLbl);
-            var Lbl2 = FindViewById<TextView>(Resource.Id.ChargeLastChargeLbl);
+            var ConnectedSystemsLbl = FindViewById<TextView>(Resource.Id.ChargeConnectedSystemsLbl);
+            var LastChargeLbl = FindViewById<TextView>(Resource.Id.ChargeLastChargeLbl);
             LastCharge = FindViewById<TextView>(Resource.Id.ChargeLastCharge);
 
-            Lbl1.Text = LangHelper.getLang(PConst.lng_activeCS);
-            Lbl2.Text = LangHelper.getLang(PConst.lng_lastCharge);
+            ConnectedSystemsLbl.Text = LangHelper.getLang(PConst.lng_activeCS);
+            LastChargeLbl.Text = LangHelper.getLang(PConst.lng_lastCharge);
 
-            ((ImageView)BalanceB).SetImageDrawable(LangHelper.getImg(this,"balance"));
-            ((ImageView)ChargeB).SetImageDrawable(LangHelper.getImg(this,"charge"));
+            BalanceB.SetImageDrawable(LangHelper.getImg(this,"balance"));
+            ChargeB.SetImageDrawable(LangHelper.getImg(this,"charge"));
 
 
             /*Handle Events*/

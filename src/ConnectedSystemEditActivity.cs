@@ -68,7 +68,7 @@ namespace SecurityAlarm
             var iconError = (Android.Graphics.Drawables.Drawable)null;
 
             //button...
-            ((TextView)btnSave).Text = LangHelper.getLang(PConst.lng_update);
+            btnSave.Text = LangHelper.getLang(PConst.lng_update);
             // Checks run name, then phone, then PIN, and stop at the first failure so only one
             // field shows an error and takes focus.
             btnSave.Click += async delegate {
@@ -139,24 +139,21 @@ namespace SecurityAlarm
             };
 
 
-            var pin = (EditText)inputPIN;
             // Typing is capped at four characters, matching the four-character check on save.
-            pin.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(4) });
-            pin.SetSingleLine();
-            var name = (EditText)inputName;
-            name.SetSingleLine();
-            var tel = (EditText)inputTel;
-            tel.SetSingleLine();
+            inputPIN.SetFilters(new IInputFilter[] { new InputFilterLengthFilter(4) });
+            inputPIN.SetSingleLine();
+            inputName.SetSingleLine();
+            inputTel.SetSingleLine();
 
             // Phone and PIN fields get the numeric keyboard; the PIN length filter above stays in
             // place.
-            tel.InputType = InputTypes.ClassNumber;
-            pin.InputType = InputTypes.ClassNumber;
+            inputTel.InputType = InputTypes.ClassNumber;
+            inputPIN.InputType = InputTypes.ClassNumber;
 
             // Existing values are filled in last, after filters and input types are set.
-            name.Text = cs.name;
-            pin.Text = cs.pass;
-            tel.Text = cs.tel;
+            inputName.Text = cs.name;
+            inputPIN.Text = cs.pass;
+            inputTel.Text = cs.tel;
         }
 
         public override bool OnMenuItemSelected(int featureId, IMenuItem item) {

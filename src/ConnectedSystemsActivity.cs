@@ -39,7 +39,7 @@ namespace SecurityAlarm
             Android.Content.Intent i = new Android.Content.Intent(this, typeof(ConnectedSystemEditActivity));    //Start connected system edit activity
             // The row position indexes css directly, so css must be the same list the current
             // adapter was built from.
-            i.PutExtra("sid", css.ToArray()[e.Position].id);           //put the system id on the Extra
+            i.PutExtra("sid", css[e.Position].id);           //put the system id on the Extra
             StartActivity(i);
         }
         /// <summary>
@@ -195,13 +195,13 @@ namespace SecurityAlarm
                 // When the system being deleted is the current one, another stored system becomes
                 // current first. That way the session never points at a deleted id.
                 int id = css[e].id;
-                var firstDeactive = await ConnectedSystem.GetFirstDeactivated(int.Parse(id.ToString()));
+                var firstDeactive = await ConnectedSystem.GetFirstDeactivated(id);
                 sm.setCurrentSystem(firstDeactive);
             }
 
             // A result of zero is treated as nothing deleted. The list is then left unchanged and
             // a retry notice is shown.
-            var result = await css.ToArray()[e].Delete();
+            var result = await css[e].Delete();
             if (result != 0)
             {
                 noti.Notify(ToastNotificationType.Success

@@ -30,10 +30,10 @@ namespace SecurityAlarm
             TextView caption = FindViewById<TextView>(Resource.Id.firstsetupclbl);
             TextView name = FindViewById<TextView>(Resource.Id.connameLbl);
             TextView code = FindViewById<TextView>(Resource.Id.lblpass);
-            TextView residents = FindViewById<TextView>(Resource.Id.residents);
+            TextView tel = FindViewById<TextView>(Resource.Id.residents);
 
             name.Text = LangHelper.getLang(PConst.lng_connectsystemLblName);
-            residents.Text = LangHelper.getLang(PConst.lng_connectsystemLblTel);
+            tel.Text = LangHelper.getLang(PConst.lng_connectsystemLblTel);
             code.Text = LangHelper.getLang(PConst.lng_connectsystemLblCode);
             caption.Text = LangHelper.getLang(PConst.lng_connectsystemCaption);
             Drawable iconError = null;
@@ -128,9 +128,8 @@ namespace SecurityAlarm
 
                     }
                 }
-                catch (Exception error)
+                catch (Exception)
                 {
-                    var ex = error;
                     await notificator.Notify(ToastNotificationType.Error, LangHelper.getLang(PConst.lng_error), LangHelper.getLang(PConst.lng_connectsystemfailed), PConst.NotifTime);
 
                 }

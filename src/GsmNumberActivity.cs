@@ -65,14 +65,14 @@ namespace SecurityAlarm
 
       for (int i = 0; i < numbers.Count; i++)
       {
-        var ng = numbers[i];
-        txtArr[i].Text = ng.number;
+        var num = numbers[i];
+        txtArr[i].Text = num.number;
         // Every button starts disabled. A slot is enabled only after its text differs from the
         // stored number.
         btnArr[i].Enabled = false;
         // An empty stored number means the slot is unused, so its button reads "set" instead of
         // "update".
-        if (ng.number.Equals(String.Empty))
+        if (num.number.Equals(String.Empty))
         {
           btnArr[i].Text = LangHelper.getLang(PConst.lng_setBtn);
         }
@@ -223,7 +223,7 @@ namespace SecurityAlarm
     private async Task setNumber(int id, String number) {
       // The alarm unit identifies a slot by 20 plus its one-based slot number, so slot 1 is sent
       // as 21 and slot 10 as 30.
-      SmsService.SetNumber((20+id),number);
+      SmsService.SetNumber(PConst.gsmLB + id, number);
       // Updating the cached entry here makes later TextChanged checks compare against the newly
       // saved number rather than the one loaded at start.
       this.numbersArray[id-1].number = number;

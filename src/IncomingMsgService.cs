@@ -41,10 +41,10 @@ namespace SecurityAlarm
 
         public override StartCommandResult OnStartCommand(Intent intent, StartCommandFlags flags, int startId)
         {
-            // Builing notification
+            // Building notification
 
-            String title = "نرم افزار دزدگیر فعال است";
-            String message = "دزدگیر";
+            String message = "نرم افزار دزدگیر فعال است";
+            String title = "دزدگیر";
 
             Intent i = new Intent(this, typeof(MainActivity) );
             PendingIntent mainActivity = PendingIntent.GetActivity(this, 0, i, 0);
@@ -52,8 +52,8 @@ namespace SecurityAlarm
             Notification.Builder nb= new Notification.Builder(this)
             .SetSmallIcon(Resource.Drawable.lock_solid)
             .SetLargeIcon(Bitmap.CreateScaledBitmap(BitmapFactory.DecodeResource(Resources, Resource.Drawable.sv), 128, 128, false))
-            .SetContentTitle(message)
-                .SetContentText(title)
+            .SetContentTitle(title)
+                .SetContentText(message)
                 .SetContentIntent(mainActivity);
 
             // show the notification bar

@@ -39,9 +39,8 @@ namespace SecurityAlarm
                         MsgPackage msgPackage = await processMsg(cs, messageContent);
                         if(msgPackage!=null)
                         {
-                            int temp = new Random().Next(0, 10000);
                             NotificationManager notificationManager = context.GetSystemService(Context.NotificationService) as NotificationManager;
-                            notificationManager.Notify(cs.name + temp, cs.id, msgPackage.getNotification());
+                            notificationManager.Notify(cs.name + new Random().Next(0, 10000), cs.id, msgPackage.getNotification());
                             //if a screen of the app is shown
                             if (amIOnline())
                             {
@@ -68,37 +67,37 @@ namespace SecurityAlarm
             SmsText txtMyArm = SmsText.Find(smstxts, "AA");
             SmsText txtMyDisarm = SmsText.Find(smstxts, "AB");
             SmsText txtMyLineCut = SmsText.Find(smstxts, "AN");
-            SmsText txmMyAcOff = SmsText.Find(smstxts, "AK");
-            SmsText txmMyAcOn = SmsText.Find(smstxts, "AL");
+            SmsText txtMyAcOff = SmsText.Find(smstxts, "AK");
+            SmsText txtMyAcOn = SmsText.Find(smstxts, "AL");
 
             msg = msg.Trim();
             if (msg.Equals(txtMyAlarm.text))
             {
-                string tilte = cs.name;
+                string title = cs.name;
                 string txt = LangHelper.getLang(PConst.lng_notif_Alarm, cs.name);
                 string ticker = cs.name;
-                return new MsgPackage(context, tilte, txt, ticker);
+                return new MsgPackage(context, title, txt, ticker);
             }
-            else if(msg.Equals(txmMyAcOn.text))
+            else if(msg.Equals(txtMyAcOn.text))
             {
-                string tilte = cs.name;
+                string title = cs.name;
                 string txt = LangHelper.getLang(PConst.lng_notif_ACON, cs.name);
                 string ticker = cs.name;
-                return new MsgPackage(context, tilte, txt, ticker);
+                return new MsgPackage(context, title, txt, ticker);
             }
-            else if (msg.Equals(txmMyAcOff.text))
+            else if (msg.Equals(txtMyAcOff.text))
             {
-                string tilte = cs.name;
+                string title = cs.name;
                 string txt = LangHelper.getLang(PConst.lng_notif_ACOff);
                 string ticker = LangHelper.getLang(PConst.lng_notif_ti_ACOff, cs.name);
-                return new MsgPackage(context, tilte, txt, ticker);
+                return new MsgPackage(context, title, txt, ticker);
             }
             else if (msg.Equals(txtMyLineCut.text))
             {
-                string tilte = cs.name;
+                string title = cs.name;
                 string txt = LangHelper.getLang(PConst.lng_notif_LineDc, cs.name);
                 string ticker = cs.name;
-                return new MsgPackage(context, tilte, txt, ticker);
+                return new MsgPackage(context, title, txt, ticker);
             }
             else
             {
@@ -124,11 +123,11 @@ namespace SecurityAlarm
                         string res = m.Groups[1].Value;
                         var sysmeta = new SystemMeta();
                         await sysmeta.UpdateSystemMeta(cs.id, PConst.Balance, res);
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_balance);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_balance);
                         string txt = LangHelper.getLang(PConst.lng_notif_balance, cs.name, res);
                         string ticker = LangHelper.getLang(PConst.lng_notif_ti_balance, cs.name);
 
-                        msgP = new MsgPackage(context, tilte, txt, ticker);
+                        msgP = new MsgPackage(context, title, txt, ticker);
                     }
                 }
                 else if(sms.request.StartsWith("#", StringComparison.Ordinal))
@@ -151,11 +150,11 @@ namespace SecurityAlarm
                         string res = m.Groups[cs.IsMci() ? 2 : 3].Value;
                         var sysmeta = new SystemMeta();
                         await sysmeta.UpdateSystemMeta(cs.id, PConst.Balance, res);
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_recharge);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_recharge);
                         string txt = LangHelper.getLang(PConst.lng_notif_recharge, cs.name, res);
                         string ticker = LangHelper.getLang(PConst.lng_notif_ti_recharge, cs.name, res);
 
-                        msgP = new MsgPackage(context, tilte, txt, ticker);
+                        msgP = new MsgPackage(context, title, txt, ticker);
                     }
                 }
                 else if(sms.request.StartsWith("A", StringComparison.Ordinal))
@@ -163,11 +162,11 @@ namespace SecurityAlarm
                     string m = sms.request.Substring(0, 2);
                     if(msg.Equals(PConst.res_error))
                     {
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_setmsgError, cs.name);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_setmsgError, cs.name);
                         string txt = LangHelper.getLang(PConst.lng_notif_setmsgError);
                         string ticker = LangHelper.getLang(PConst.lng_notif_ti_setmsgError, cs.name);
 
-                        msgP = new MsgPackage(context, tilte, txt, ticker);
+                        msgP = new MsgPackage(context, title, txt, ticker);
                     }
                     Regex rExp = new Regex(PConst.res_ex_changetext);
                     Match msgMatch = rExp.Match(msg);
@@ -178,10 +177,10 @@ namespace SecurityAlarm
 
                         string txt = msgMatch.Groups[1].Value;
                         string txtName = SmsText.FindSmsTextName(smstxts, m);
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_setmsg, cs.name);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_setmsg, cs.name);
                         string txtLg = LangHelper.getLang(PConst.lng_notif_setmsg, cs.name, txt);
                         string ticker = LangHelper.getLang(PConst.lng_notif_ti_setmsg, cs.name, txtName);
-                        msgP = new MsgPackage(context, tilte, txtLg, ticker);
+                        msgP = new MsgPackage(context, title, txtLg, ticker);
                     }
                     
                 }
@@ -201,10 +200,10 @@ namespace SecurityAlarm
                         string out3 = msgMatch.Groups[3].Value == PConst.outstatON ? LangHelper.getLang("ON") : LangHelper.getLang("OFF");
                         string out4 = msgMatch.Groups[4].Value == PConst.outstatON ? LangHelper.getLang("ON") : LangHelper.getLang("OFF");
 
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_outstat, cs.name);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_outstat, cs.name);
                         string txt = LangHelper.getLang(PConst.lng_notif_outstat, cs.name, out1, out2, out3, out4);
                         string ticker = LangHelper.getLang(PConst.lng_notif_ti_outstat, cs.name, out1, out2, out3, out4);
-                        msgP = new MsgPackage(context, tilte, txt, ticker);
+                        msgP = new MsgPackage(context, title, txt, ticker);
                     }
                 }
                 else if(sms.request.StartsWith("E"))
@@ -213,53 +212,52 @@ namespace SecurityAlarm
                     Match msgMatch = rExp.Match(msg);
                     if (msgMatch.Success)
                     {
-                        string number1 = msgMatch.Groups[1].Value;
                         string number2 = msgMatch.Groups[2].Value;
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_setnumber, cs.name);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_setnumber, cs.name);
                         string txt = LangHelper.getLang(PConst.lng_notif_setnumber, cs.name, number2);
                         string ticker = LangHelper.getLang(PConst.lng_notif_ti_setnumber);
-                        msgP = new MsgPackage(context, tilte, txt, ticker);
+                        msgP = new MsgPackage(context, title, txt, ticker);
                     }
                 }
                 else if (sms.request.StartsWith("5"))
                 {
                     if(msg.Equals(txtMyArm.text))
                     {
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_arm, cs.name);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_arm, cs.name);
                         string txt = LangHelper.getLang(PConst.lng_notif_arm, cs.name);
                         string ticker = LangHelper.getLang(PConst.lng_notif_ti_arm, cs.name);
-                        msgP = new MsgPackage(context, tilte, txt, ticker);
+                        msgP = new MsgPackage(context, title, txt, ticker);
                     }
                 }
                 else if (sms.request.StartsWith("6"))
                 {
                     if (msg.Equals(txtMyDisarm.text))
                     {
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_disarm, cs.name);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_disarm, cs.name);
                         string txt = LangHelper.getLang(PConst.lng_notif_disarm, cs.name);
                         string ticker = LangHelper.getLang(PConst.lng_notif_ti_disarm, cs.name);
-                        msgP = new MsgPackage(context, tilte, txt, ticker);
+                        msgP = new MsgPackage(context, title, txt, ticker);
                     }
                 }
                 else if (sms.request.StartsWith("7"))
                 {
-                    string tilte = LangHelper.getLang(PConst.lng_notif_tl_tp, cs.name);
+                    string title = LangHelper.getLang(PConst.lng_notif_tl_tp, cs.name);
                     string txt = LangHelper.getLang(PConst.lng_notif_tp, cs.name);
                     string ticker = LangHelper.getLang(PConst.lng_notif_ti_tp, cs.name);
-                    msgP = new MsgPackage(context, tilte, txt, ticker);
+                    msgP = new MsgPackage(context, title, txt, ticker);
                 }
                 else if (sms.request.StartsWith("1", StringComparison.Ordinal) ||
                     sms.request.StartsWith("2", StringComparison.Ordinal) ||
                     sms.request.StartsWith("3", StringComparison.Ordinal) ||
                     sms.request.StartsWith("4", StringComparison.Ordinal))
                 {
-                    bool isP = false;
+                    bool isPermanent = false;
                     if (sms.request.StartsWith("1L", StringComparison.Ordinal) ||
                        sms.request.StartsWith("2L", StringComparison.Ordinal) ||
                        sms.request.StartsWith("3L", StringComparison.Ordinal) ||
                        sms.request.StartsWith("4L", StringComparison.Ordinal))
                     {
-                        isP = true;
+                        isPermanent = true;
                     }
                     Regex rExp = new Regex(PConst.res_ex_psetout);
                     Regex rExpR = new Regex(PConst.res_ex_presetout);
@@ -269,31 +267,31 @@ namespace SecurityAlarm
                     if (msgMatch.Success)
                     {
                         string onOff = msgMatch.Groups[1].Value == PConst.outstatON ? LangHelper.getLang("ON") : LangHelper.getLang("OFF");
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_setout, cs.name);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_setout, cs.name);
                         string txt = LangHelper.getLang(PConst.lng_notif_setout, cs.name, onOff);
                         string ticker = LangHelper.getLang(PConst.lng_notif_ti_setout);
-                        if (isP)
+                        if (isPermanent)
                         {
-                            tilte = LangHelper.getLang(PConst.lng_notif_tl_psetout, cs.name);
+                            title = LangHelper.getLang(PConst.lng_notif_tl_psetout, cs.name);
                             txt = LangHelper.getLang(PConst.lng_notif_psetout, cs.name, onOff);
                             ticker = LangHelper.getLang(PConst.lng_notif_ti_psetout, cs.name, onOff);
                         }
-                        msgP = new MsgPackage(context, tilte, txt, ticker);
+                        msgP = new MsgPackage(context, title, txt, ticker);
                     }
                     else if (msgMatchR.Success)
                     {
                         
                         string onOff = msgMatchR.Groups[1].Value == PConst.outstatON ? LangHelper.getLang("ON") : LangHelper.getLang("OFF");
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_resetout, cs.name);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_resetout, cs.name);
                         string txt = LangHelper.getLang(PConst.lng_notif_resetout, cs.name, onOff);
                         string ticker = LangHelper.getLang(PConst.lng_notif_ti_resetout);
-                        if (isP)
+                        if (isPermanent)
                         {
-                            tilte = LangHelper.getLang(PConst.lng_notif_tl_presetout, cs.name);
+                            title = LangHelper.getLang(PConst.lng_notif_tl_presetout, cs.name);
                             txt = LangHelper.getLang(PConst.lng_notif_presetout, cs.name, onOff);
                             ticker = LangHelper.getLang(PConst.lng_notif_ti_presetout, cs.name, onOff);
                         }
-                        msgP = new MsgPackage(context, tilte, txt, ticker);
+                        msgP = new MsgPackage(context, title, txt, ticker);
                     }
                 }
                 else if (sms.request.StartsWith("0", StringComparison.Ordinal))
@@ -305,9 +303,9 @@ namespace SecurityAlarm
                     {
                         cs.pass = msgMatch.Groups[1].Value.Trim();
                         await cs.Update();
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_changepassword, cs.name);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_changepassword, cs.name);
                         string txt = LangHelper.getLang(PConst.lng_notif_changepassword, cs.name);
-                        msgP = new MsgPackage(context, tilte, txt, cs.name);
+                        msgP = new MsgPackage(context, title, txt, cs.name);
                     }
                 }
                 else if (sms.request.StartsWith("F", StringComparison.Ordinal))
@@ -317,9 +315,9 @@ namespace SecurityAlarm
 
                     if (msgMatch.Success)
                     {
-                        string tilte = LangHelper.getLang(PConst.lng_notif_tl_stoprearm, cs.name);
+                        string title = LangHelper.getLang(PConst.lng_notif_tl_stoprearm, cs.name);
                         string txt = LangHelper.getLang(PConst.lng_notif_stoprearm, cs.name);
-                        msgP = new MsgPackage(context, tilte, txt, cs.name);
+                        msgP = new MsgPackage(context, title, txt, cs.name);
                     }
                 }
                 if (msgP != null)
@@ -331,14 +329,14 @@ namespace SecurityAlarm
         private async System.Threading.Tasks.Task<ConnectedSystem> isBelongsToConnectSystems(string number)
         {
             //CHECK IF NUMBER BELONGS TO CONNACNTED SYSTEMS!
-            List<ConnectedSystem> cScons = await new ConnectedSystem().GetAll();
-            for (int i = 0; i < cScons.Count; i++)
+            List<ConnectedSystem> systems = await new ConnectedSystem().GetAll();
+            for (int i = 0; i < systems.Count; i++)
             {
-                var connectNumber = cScons[i].tel;
+                var connectNumber = systems[i].tel;
                 connectNumber = connectNumber.Substring(1);
                 if (number.EndsWith(connectNumber, StringComparison.Ordinal))
                 {
-                    return cScons[i];
+                    return systems[i];
                 }
             }
             return null;
@@ -346,11 +344,11 @@ namespace SecurityAlarm
 
         private bool amIOnline()
         {
-            var myProcess = context.GetSystemService(Context.ActivityService) as Android.App.ActivityManager;
-            var pids = myProcess.RunningAppProcesses;
-            for (int i = 0; i < pids.Count; i++)
+            var activityManager = context.GetSystemService(Context.ActivityService) as Android.App.ActivityManager;
+            var processes = activityManager.RunningAppProcesses;
+            for (int i = 0; i < processes.Count; i++)
             {
-                if (pids[i].ProcessName.Equals(context.PackageName) && pids[i].Importance == Importance.Foreground)
+                if (processes[i].ProcessName.Equals(context.PackageName) && processes[i].Importance == Importance.Foreground)
                 {
                     return true;
                 }

@@ -25,7 +25,7 @@ namespace SecurityAlarm
 			string result;
 			try
 			{
-				int id = int.Parse(typeof(Resource.String).GetField(lang + "_" + word).GetValue(null).ToString());	
+				int id = (int)typeof(Resource.String).GetField(lang + "_" + word).GetValue(null);	
 				result =context.GetString(id);		
 			}
 			catch
@@ -46,7 +46,7 @@ namespace SecurityAlarm
 			string result;
 			try
 			{			
-				int id = int.Parse(typeof(Resource.String).GetField(lang + "_" + word).GetValue(null).ToString());	
+				int id = (int)typeof(Resource.String).GetField(lang + "_" + word).GetValue(null);	
 				result= context.GetString(id,param);			
 			}
 			catch

@@ -52,15 +52,15 @@ namespace SecurityAlarm
             // entries, the remaining fields and buttons keep their layout defaults.
             for (int i = 0; i < list.Count; i++)
             {
-                RegisteredNum temp = list[i];
-                edittexts[i].Text = temp.number;
+                RegisteredNum num = list[i];
+                edittexts[i].Text = num.number;
                 // Buttons start disabled because the field holds the saved value; the TextChanged
                 // handlers enable them once the text differs.
                 buttons[i].Enabled = false;
 
                 // An empty stored number means the slot is unused, so the button offers to set it
                 // rather than update it.
-                if (temp.number.Equals(string.Empty))
+                if (num.number.Equals(string.Empty))
                 {
                     buttons[i].Text = LangHelper.getLang(PConst.lng_setBtn);
                 }
@@ -237,7 +237,7 @@ namespace SecurityAlarm
         /// </summary>
         async Task setNumber(int id, string number)
         {
-            SmsService.SetNumber(10 + id, number);
+            SmsService.SetNumber(PConst.lineLB + id, number);
             // Updating the cached entry is what makes the matching TextChanged handler treat the
             // saved text as unchanged and disable the button again on the next edit.
             this.numbersArray[id - 1].number = number;

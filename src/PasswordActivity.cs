@@ -33,7 +33,7 @@ namespace SecurityAlarm
             Title = LangHelper.getLang(PConst.lng_passwordTitle);
             SessionManager sm = new SessionManager();
             secPass = FindViewById<Button>(Resource.Id.ppasson);
-            TextView ppascapiton = FindViewById<TextView>(Resource.Id.ppascaption);
+            TextView caption = FindViewById<TextView>(Resource.Id.ppascaption);
             save = FindViewById<Button>(Resource.Id.ppassave);
             passLbl = FindViewById<TextView>(Resource.Id.lbloldpas);
             conLbl = FindViewById<TextView>(Resource.Id.lblnewpas2);
@@ -41,7 +41,7 @@ namespace SecurityAlarm
             conTxt = FindViewById<EditText>(Resource.Id.txtnewpas2);
             ToastNotificatorImplementation.Init(this);
             var noti = new ToastNotificatorImplementation();
-            ppascapiton.Text = LangHelper.getLang(PConst.lng_ppascaption);
+            caption.Text = LangHelper.getLang(PConst.lng_ppascaption);
             passLbl.Text = LangHelper.getLang(PConst.lng_secPass);
             conLbl.Text = LangHelper.getLang(PConst.lng_secCon);
             save.Text = LangHelper.getLang(PConst.lng_register);

@@ -109,9 +109,7 @@ namespace SecurityAlarm
         {
             DBHelper db = new DBHelper();
             // Returns the count that db.update reports for this row.
-            int row = await db.update(this);
-
-            return row;
+            return await db.update(this);
         }
 
         public async Task<int> delete()
@@ -119,9 +117,7 @@ namespace SecurityAlarm
             DBHelper db = new DBHelper();
             // sqlite-net deletes by primary key, so this needs the id from a loaded or saved row;
             // with no match it returns 0.
-            int row = await db.GetConnection().DeleteAsync(this);
-
-            return row;
+            return await db.GetConnection().DeleteAsync(this);
         }
 
         public static async Task<int> deleteAll(int sid)
@@ -129,9 +125,7 @@ namespace SecurityAlarm
             DBHelper db = new DBHelper();
             // Removes every group for the site at once; the result is the number of rows removed,
             // 0 if the site had none.
-            int row = await db.GetConnection().ExecuteAsync("delete from RegisteredNum where sid = ?", sid);
-
-            return row;
+            return await db.GetConnection().ExecuteAsync("delete from RegisteredNum where sid = ?", sid);
         }
     }
 }

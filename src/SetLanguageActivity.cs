@@ -31,7 +31,7 @@ namespace SecurityAlarm
             Title = LangHelper.getLang(PConst.lng_setLang);
 
             //Flag global
-            ImageButton fr = FindViewById<ImageButton>(Resource.Id.btnflagFr);
+            ImageButton en = FindViewById<ImageButton>(Resource.Id.btnflagFr);
             ImageButton fa = FindViewById<ImageButton>(Resource.Id.btnFlagFa);
 
             sm = new SessionManager();
@@ -43,7 +43,7 @@ namespace SecurityAlarm
             }
             else
             {
-                fr.Enabled = false;
+                en.Enabled = false;
             }
 
             // The toast plugin must be set up with this activity before toggleLanguage creates its
@@ -51,7 +51,7 @@ namespace SecurityAlarm
             Plugin.Toasts.ToastNotificatorImplementation.Init(this);
             // Both flags call the same toggle, which is correct only because the flag for the
             // current language is disabled.
-            fr.Click += async (a, c) => await toggleLanguage();
+            en.Click += async (a, c) => await toggleLanguage();
             fa.Click += async (a, c) => await toggleLanguage();
         }
         /// <summary>

@@ -26,10 +26,10 @@ namespace SecurityAlarm
                 {
                     // Returns the matching unit id, or -1 when the sender is not a registered
                     // unit.
-                    int niu=await isInRelatedToUs(currentMessage.OriginatingAddress);
-                    if (niu!=-1)
+                    int sid=await isInRelatedToUs(currentMessage.OriginatingAddress);
+                    if (sid!=-1)
                     {
-                        proccessMessage();
+                        processMessage();
                     }
                 }
             }
@@ -63,7 +63,7 @@ namespace SecurityAlarm
         /// <summary>
         /// Waits one minute and returns without acting on the message.
         /// </summary>
-        private async void proccessMessage()
+        private async void processMessage()
         {
             await System.Threading.Tasks.Task.Delay(TimeSpan.FromMinutes(1));
         }

@@ -58,12 +58,11 @@ namespace SecurityAlarm
         /// <summary>
         /// update text....
         /// </summary>
-        /// <param name="name"></param>
+        /// <param name="text"></param>
         /// <returns></returns>
-        public async Task<int> UpdateText(string name) {
+        public async Task<int> UpdateText(string text) {
             DBHelper dbh = new DBHelper();
-            // The parameter called name holds the new text; the record's name is left unchanged.
-            this.text = name;
+            this.text = text;
             var result = await dbh.GetConnection().UpdateAsync(this);
             return result;
         }

@@ -31,16 +31,16 @@ namespace SecurityAlarm{
         }
 
         /// <summary>
-        /// Every text in the dialog is looked up by key; ty only sets the keyboard type.
+        /// Every text in the dialog is looked up by key; inputType only sets the keyboard type.
         /// </summary>
-        public static Task<PromptResult> prompt(string title,string dsc,InputType ty){
+        public static Task<PromptResult> prompt(string title,string dsc,InputType inputType){
             return  Acr.UserDialogs.UserDialogs.Instance.PromptAsync(new PromptConfig
             {
                 Title               = LangHelper.getLang(title),
                 Message             = LangHelper.getLang(dsc),
                 OkText              = LangHelper.getLang(PConst.lng_ok),
                 CancelText          = LangHelper.getLang(PConst.lng_cancel),
-                InputType           = ty
+                InputType           = inputType
             });
         }
     }    

@@ -26,7 +26,7 @@ namespace SecurityAlarm
             ActionBar.SetDisplayHomeAsUpEnabled(true);
             Title = LangHelper.getLang(PConst.lng_passwordTitle);
             var sm = new SessionManager();
-            TextView ppascapiton = FindViewById<TextView>(Resource.Id.ppascaption);
+            TextView caption = FindViewById<TextView>(Resource.Id.ppascaption);
             save = FindViewById<Button>(Resource.Id.ppassave);
             skip = FindViewById<Button>(Resource.Id.skip);
             passLbl = FindViewById<TextView>(Resource.Id.lbloldpas);
@@ -35,7 +35,7 @@ namespace SecurityAlarm
             conTxt = FindViewById<EditText>(Resource.Id.txtnewpas2);
             ToastNotificatorImplementation.Init(this);
             var noti = new ToastNotificatorImplementation();
-            ppascapiton.Text = LangHelper.getLang(PConst.lng_ppascaption);
+            caption.Text = LangHelper.getLang(PConst.lng_ppascaption);
             passLbl.Text = LangHelper.getLang(PConst.lng_secPass);
             conLbl.Text = LangHelper.getLang(PConst.lng_secCon);
             save.Text = LangHelper.getLang(PConst.lng_register);
